@@ -78,7 +78,7 @@ public class BallController:MonoBehaviour {
             string currentBall = PlayerPrefs.GetString("CURRENT_BALL", "ball01");
             GameObject ballprefab=Resources.Load<GameObject>("prefab/ball/"+currentBall);
             if(ballprefab!=null){
-                GameObject child=CommenApi.FindChildWithName("wq", game.Instance.player.transform);
+                Transform child=CommenApi.FindChildWithName("wq", game.Instance.player.transform);
                 GameObject obj=Instantiate(ballprefab,child);
                 obj.transform.localPosition=ballPos;
                 obj.transform.localEulerAngles=Vector3.zero;

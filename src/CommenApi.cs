@@ -34,7 +34,7 @@ public class CommenApi
     /// Adds a fresh T to the new instance and hands it to the callback synchronously. The window
     /// pops from 0.8 to full scale over 0.2 s.
     /// </summary>
-    public void LoadWin<T>(string path, Transform parent, TDelegate<T> callback) where T : Component
+    public void LoadWin<T>(string path, Transform parent, TDelegate<T> callback = null) where T : Component
     {
         GameObject winPrefab = null;
         if (winDic.ContainsKey(path))

@@ -1,0 +1,18 @@
+// Stand-in for the ad network SDK that TpTTAd drives: every load succeeds, and a rewarded video
+// plays to its end at once.
+using System;
+
+public static class AdNetwork
+{
+    public static void Load(string adType, Action<bool> onLoaded)
+    {
+        Console.WriteLine("Ads: " + adType + " loaded");
+        onLoaded(true);
+    }
+
+    public static void ShowRewardVideo(string placement, Action<bool> onClosed)
+    {
+        Console.WriteLine("Ads: rewarded video " + placement + " played to its end");
+        onClosed(true);
+    }
+}
