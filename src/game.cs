@@ -74,7 +74,7 @@ public class game : MonoBehaviour
         {
             Destroy(levelRoot.gameObject);
         }
-        levelRoot = new GameObject("level").transform;
+        levelRoot = CommenApi.AddChildObj("level", transform);
         for (int i = 0; i < leveldata.Stage.Count; i++)
         {
             GameObject stage = Instantiate(Resources.Load<GameObject>("prefab/stage/" + leveldata.Stage[i]), levelRoot);
@@ -99,7 +99,7 @@ public class game : MonoBehaviour
             Destroy(player.gameObject);
         }
         string currentPlayer = PlayerPrefs.GetString("CURRENT_PLAYER", "player01");
-        GameObject obj = Instantiate(Resources.Load<GameObject>("prefab/player/" + currentPlayer));
+        GameObject obj = Instantiate(Resources.Load<GameObject>("prefab/player/" + currentPlayer), transform);
         obj.name = currentPlayer;
         player = obj.AddComponent<PlayerController>();
         player.daiji();
