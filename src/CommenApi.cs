@@ -58,7 +58,7 @@ public class CommenApi
 
     public static void Review()
     {
-       
+        TpSDK.GetInStance().OpenPingjia();
     }
 
 

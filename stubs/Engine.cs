@@ -539,6 +539,7 @@ namespace UnityEngine
             Time.deltaTime = 0;
             Input.touchPending = false;
             Input.touchFrame = -1;
+            Screen.SetResolution(750, 1334, false);
         }
 
         private static List<MonoBehaviour> ActiveBehaviours()
