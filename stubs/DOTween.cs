@@ -188,7 +188,7 @@ namespace DG.Tweening
             return DOTween.To(target, () => target.position, v => target.position = v, endValue, duration);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return DOTween.To(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
