@@ -134,6 +134,8 @@ public class SignTests : GameTest
         Assert.True(GameUI2d.Instance.transform.Find("SignBtn/Tanhao").gameObject.activeSelf);
         Tap("SignBtn");
         Assert.Null(Shown("GameUI2d(Clone)/SkinBtn"));
+        Kick();
+        Assert.Equal(game.gameState.wait, game.Instance.State);
         Transform ui = Window<SignWin>().transform.Find("UI");
         Assert.False(ui.Find("TabBtn/Tab1/Tanhao").gameObject.activeSelf);
         Assert.True(ui.Find("TabBtn/Tab2/Tanhao").gameObject.activeSelf);
