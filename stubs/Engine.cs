@@ -503,14 +503,15 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The frame loop: Start, fixed steps with physics, Update, coroutines, Invoke, tweens, then the
-    /// end-of-frame destroys.
+    /// The frame loop: what was put off to the next frame, Start, fixed steps with physics, Update,
+    /// coroutines, Invoke, tweens, then the end-of-frame destroys.
     /// </summary>
     internal static class Engine
     {
         internal const float fixedStep = 0.02f;
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<Action> nextFrame = new List<Action>();
         internal static int frameCount;
         private static float fixedTime;
 
@@ -522,6 +523,7 @@ namespace UnityEngine
             }
             roots.Clear();
             pendingDestroy.Clear();
+            nextFrame.Clear();
             DG.Tweening.DOTween.tweens.Clear();
             frameCount = 0;
             fixedTime = 0;
@@ -547,6 +549,9 @@ namespace UnityEngine
                 Input.touchPending = false;
                 Input.touchFrame = frameCount;
             }
+            List<Action> due = nextFrame.ToList();
+            nextFrame.Clear();
+            due.ForEach(action => action());
             List<MonoBehaviour> behaviours = ActiveBehaviours();
             foreach (MonoBehaviour mb in behaviours)
             {

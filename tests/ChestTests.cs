@@ -89,6 +89,8 @@ public class ChestTests : GameTest
                 Assert.Equal("[Button]", Shown("BoxWin(Clone)/NOBtn"));
                 Tap("ADBtn");
                 Assert.Equal(3, PlayerPrefs.GetInt("KEYCOUNT"));
+                Assert.Null(Shown("ADBtn"));
+                Assert.Null(Shown("BoxWin(Clone)/NOBtn"));
             }
         }
 
