@@ -1,7 +1,7 @@
 // Stand-in for Unity's UI (UnityEngine.UI), its event system (UnityEngine.EventSystems) and the
 // UnityEngine.SocialPlatforms namespace. Only what the game's scripts call: Graphic colour, Image,
-// Text, Button, Toggle (a new isOn fires onValueChanged; toggles under a ToggleGroup turn each
-// other off; a click turns one on) and click events.
+// Text, Button, Toggle (a new isOn fires onValueChanged; toggles whose nearest ancestor with a
+// ToggleGroup is the same turn each other off; a click turns one on) and click events.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -102,13 +102,12 @@ namespace UnityEngine.UI
                     return;
                 }
                 _isOn = value;
-                Transform parent = gameObject == null ? null : transform.parent;
-                if (value && parent != null && parent.GetComponent<ToggleGroup>() != null)
+                ToggleGroup group = gameObject == null ? null : Group(this);
+                if (value && group != null)
                 {
-                    foreach (Transform sibling in parent.children)
+                    foreach (Toggle other in group.GetComponentsInChildren<Toggle>(true))
                     {
-                        Toggle other = sibling.GetComponent<Toggle>();
-                        if (other != null && other != this)
+                        if (other != this && Group(other) == group)
                         {
                             other.isOn = false;
                         }
@@ -116,6 +115,22 @@ namespace UnityEngine.UI
                 }
                 onValueChanged.Invoke(value);
             }
+        }
+
+        /// <summary>
+        /// The ToggleGroup of the toggle's nearest ancestor that holds one.
+        /// </summary>
+        private static ToggleGroup Group(Toggle toggle)
+        {
+            for (Transform parent = toggle.transform.parent; parent != null; parent = parent.parent)
+            {
+                ToggleGroup group = parent.GetComponent<ToggleGroup>();
+                if (group != null)
+                {
+                    return group;
+                }
+            }
+            return null;
         }
 
         public void OnPointerClick(PointerEventData eventData)

@@ -69,6 +69,12 @@ public class ShopTests : GameTest
         Assert.Equal("player01", PlayerPrefs.GetString("CURRENT_PLAYER", "player01"));
         Tap("TabBtn/0");
         Assert.Equal("[Button]", Shown("AddCoinBtn"));
+        Transform preview = Shop.Find("UI/player");
+        Tap("player01");
+        Assert.NotSame(preview, Shop.Find("UI/player"));
+        Assert.Equal("[Toggle on]", Shown("0/player01"));
+        Assert.Equal("[Toggle off]", Shown("1/player03"));
+        Assert.Equal("[Toggle on]", Shown("TabBtn/0"));
     }
 
     [Fact]
