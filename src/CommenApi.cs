@@ -356,7 +356,7 @@ public class CommenApi
     public static void LogEventProcessFeedback(string Type, string Params_Feedback, string Params_Type = "Feedback")
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic["Feedback"] = Params_Feedback;
+        dic[Params_Type] = Params_Feedback;
         TalkingDataGA.OnEvent(Type, dic);
         if (Type == "关卡与任务结果")
         {

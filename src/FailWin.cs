@@ -111,8 +111,9 @@ public class FailWin : MonoBehaviour
                 Destroy(gameObject);
                 break;
             case "ContinueBtn":
-                // The object is destroyed only in the ad callback, so the countdown keeps running
-                // while the ad is open.
+                // The countdown stops while the ad is open, so it cannot restart the level under
+                // the ad callback; the object is destroyed only in that callback.
+                CancelInvoke("CountDown");
                 TpTTAd.GetInstance().ShowRewardAd("Revival", () =>
                 {
                     game.Instance.gameContinue();

@@ -234,8 +234,9 @@ public class SkinWin : MonoBehaviour
                     Renderer renderer = game.GetComponentInChildren<Renderer>();
                     if (blackShader == null)
                         blackShader = Resources.Load<Shader>("shaders/Mobile-VertexLitExBlack");
-                    Material material = new Material(blackShader);
-                    renderer.material = material;
+                    if (blackMaterial == null)
+                        blackMaterial = new Material(blackShader);
+                    renderer.material = blackMaterial;
                 }
                 Animation anim = game.GetComponent<Animation>();
                 // Random.Range with ints excludes the upper bound, giving dance clips tiaowu1 to
@@ -253,6 +254,7 @@ public class SkinWin : MonoBehaviour
         }
     }
     private Shader blackShader;
+    private static Material blackMaterial;
     /// <summary>
     /// The buy and add-coin buttons exist only on page 0; the buy button shows only for an unowned
     /// skin from that page, and the add-coin button moves right to make room for it.

@@ -500,6 +500,11 @@ namespace UnityEngine
         {
             invokes.Add(new KeyValuePair<string, float[]>(methodName, new float[] { Time.time + time, repeatRate }));
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            invokes.RemoveAll(inv => inv.Key == methodName);
+        }
     }
 
     /// <summary>

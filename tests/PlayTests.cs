@@ -197,6 +197,21 @@ public class PlayTests : GameTest
         Assert.Equal(3, game.Instance.leveldata.Id);
         Assert.Null(Window<FailWin>());
         Assert.Equal(game.gameState.wait, game.Instance.State);
+
+        // Continue pressed just before the countdown ends: the ad reports its end in the frame
+        // where the countdown would restart the level.
+        Kick();
+        Hit("floor");
+        Host.Wait(2.1f);
+        while (Shown("CountDownText") != "\"1\"")
+        {
+            Host.Frame();
+        }
+        Host.Wait(0.98f);
+        Tap("ContinueBtn");
+
+        Assert.Equal(3, game.Instance.leveldata.Id);
+        Assert.Null(Window<FailWin>());
     }
 
     /// <summary>
