@@ -10,7 +10,7 @@ public class BallWin : MonoBehaviour {
     private int currentPageIndex;
     private Toggle currentSkinToggle;
     // 小球价格
-    private Dictionary<string, int> Prece=ConfigMsg.Instance.BallPrice;
+    private Dictionary<string, int> Price=ConfigMsg.Instance.BallPrice;
 
     // 点击看视频，增加金币
     private const int addCoinCount = 300;
@@ -70,7 +70,7 @@ public class BallWin : MonoBehaviour {
             }else if(texts[i].name=="priceText"){
                 // The price label's grandparent is named after the skin, which is the key into the
                 // price table.
-                texts[i].text=Prece[texts[i].transform.parent.parent.name].ToString();
+                texts[i].text=Price[texts[i].transform.parent.parent.name].ToString();
             }else if(texts[i].name=="CoinBuyBtnText"){
                 texts[i].text="0";
             }else if(texts[i].name=="AddCoinBtnText"){
@@ -109,7 +109,7 @@ public class BallWin : MonoBehaviour {
             PlayerPrefs.SetString("CURRENT_BALL", currentSkinToggle.name);
             // Ownership and selection are saved before coins are deducted; showBtn then hides the
             // buy button for the owned skin.
-            CommenApi.UpdateCoins(-Prece[currentSkinToggle.name]);
+            CommenApi.UpdateCoins(-Price[currentSkinToggle.name]);
             transform.Find("Coins/coinsText").GetComponent<Text>().text=PlayerPrefs.GetInt("COINS", 0).ToString();
 
             // 更换显示
@@ -120,7 +120,7 @@ public class BallWin : MonoBehaviour {
             currentSkinToggle.transform.Find("coin")?.gameObject.SetActive(false);
 
             showBtn();
-            CommenApi.LogEventSpendVirtualCurrency("购买球球", Prece[currentSkinToggle.name], "金币");
+            CommenApi.LogEventSpendVirtualCurrency("购买球球", Price[currentSkinToggle.name], "金币");
             CommenApi.LogEventVirtualCurrency("购买球球", 1, "球球");
         }else if(goName=="AddCoinBtn"){
             // Coins are only granted in the ad's completion callback, then the label and buy state
@@ -190,9 +190,9 @@ public class BallWin : MonoBehaviour {
         // disabled when coins are below the price.
         if(currentSkinToggle!=null && PlayerPrefs.GetInt(currentSkinToggle.name, 0)==0){
             buyBtn.gameObject.SetActive(true);
-            buyBtn.GetComponentInChildren<Text>().text=Prece[currentSkinToggle.name].ToString();
+            buyBtn.GetComponentInChildren<Text>().text=Price[currentSkinToggle.name].ToString();
             addCoinBtn.localPosition=new Vector3(170, addCoinBtn.localPosition.y, addCoinBtn.localPosition.z);
-            if(PlayerPrefs.GetInt("COINS", 0)<Prece[currentSkinToggle.name]){
+            if(PlayerPrefs.GetInt("COINS", 0)<Price[currentSkinToggle.name]){
                 buyBtn.GetComponent<Button>().interactable=false;
             }else{
                 buyBtn.GetComponent<Button>().interactable=true;

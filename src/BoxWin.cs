@@ -32,23 +32,23 @@ public class BoxWin : MonoBehaviour
         }
 
         Text[] listTxt = transform.GetComponentsInChildren<Text>(true);
-        foreach (Text TxtConmpt in listTxt)
+        foreach (Text txt in listTxt)
         {
-            if (TxtConmpt.name == "coinsText")
+            if (txt.name == "coinsText")
             {
-                TxtConmpt.text = PlayerPrefs.GetInt("COINS", 0).ToString();
+                txt.text = PlayerPrefs.GetInt("COINS", 0).ToString();
             }
-            else if (TxtConmpt.name == "SelectBoxText")
+            else if (txt.name == "SelectBoxText")
             {
-                TxtConmpt.text = LocalizationManager.Instance.GetValue("SelectBox");
+                txt.text = LocalizationManager.Instance.GetValue("SelectBox");
             }
-            else if (TxtConmpt.name == "ADBtnText")
+            else if (txt.name == "ADBtnText")
             {
-                TxtConmpt.text = LocalizationManager.Instance.GetValue("GetKey");
+                txt.text = LocalizationManager.Instance.GetValue("GetKey");
             }
-            else if (TxtConmpt.name == "NOBtnText")
+            else if (txt.name == "NOBtnText")
             {
-                TxtConmpt.text = LocalizationManager.Instance.GetValue("NoThanks");
+                txt.text = LocalizationManager.Instance.GetValue("NoThanks");
             }
         }
 

@@ -171,14 +171,14 @@ public class ConfigMsg
                 lvdata.StagePlace.Add(intData[j]);
             }
             
-            var viewCectData = JSON.Parse(data[i]["ViewCorrect"]);
+            var viewCorrectData = JSON.Parse(data[i]["ViewCorrect"]);
             // Only ViewCorrect is guarded against a failed parse; a level without valid Stage or
             // StagePlace text will throw here.
-            if (viewCectData != null)
+            if (viewCorrectData != null)
             {
-                for (int j = 0; j < viewCectData.Count; j++)
+                for (int j = 0; j < viewCorrectData.Count; j++)
                 {
-                    lvdata.ViewCorrect.Add(viewCectData[j]);
+                    lvdata.ViewCorrect.Add(viewCorrectData[j]);
                 }
             }
 

@@ -245,7 +245,7 @@ public class SignWin : MonoBehaviour
     {
     }
 
-    private void Sign(int rete)
+    private void Sign(int rate)
     {
         // SIGN_DAY is the count of days already signed, so the next day is one more. A value above
         // 7 does nothing. Example: SIGN_DAY 6 gives day 7, which is logged and marked, and the
@@ -268,9 +268,9 @@ public class SignWin : MonoBehaviour
         item.Find("black").gameObject.SetActive(true);
         item.Find("gou").gameObject.SetActive(true);
 
-        // rete is the multiplier: 1 for the plain button, 2 after the rewarded ad. Example: a
+        // rate is the multiplier: 1 for the plain button, 2 after the rewarded ad. Example: a
         // reward of 50 with the ad gives 100.
-        int coin = ConfigMsg.Instance.GetSignDataById(day).Reward*rete;
+        int coin = ConfigMsg.Instance.GetSignDataById(day).Reward*rate;
 
         transform.Find("UI/TabWin/Tab1/SignBtn").gameObject.SetActive(false);
         transform.Find("UI/TabWin/Tab1/SignX2Btn").gameObject.SetActive(false);

@@ -12,7 +12,7 @@ public class SkinWin : MonoBehaviour
     /// window is instantiated; every skin toggle name and price label parent needs a key here or
     /// the lookup throws.
     /// </summary>
-    private Dictionary<string, int> Prece=ConfigMsg.Instance.CoinSkinPrice;
+    private Dictionary<string, int> Price=ConfigMsg.Instance.CoinSkinPrice;
     private ScrollViewPage scrollPage;
     private int currentPageIndex;
     private Toggle currentSkinToggle;
@@ -98,7 +98,7 @@ public class SkinWin : MonoBehaviour
             {
                 // The price label sits two levels below its skin toggle, so the grandparent name
                 // is the price key.
-                text.text = Prece[text.transform.parent.parent.name].ToString();
+                text.text = Price[text.transform.parent.parent.name].ToString();
             }
             else if (text.name == "CoinBuyBtnText")
             {
@@ -148,7 +148,7 @@ public class SkinWin : MonoBehaviour
                     // label refresh below reads the updated COINS value.
                     PlayerPrefs.SetInt(currentSkinToggle.name, 1);
                     PlayerPrefs.SetString("CURRENT_PLAYER", currentSkinToggle.name);
-                    CommenApi.UpdateCoins(-Prece[currentSkinToggle.name]);
+                    CommenApi.UpdateCoins(-Price[currentSkinToggle.name]);
                     transform.Find("Coins/coinsText").GetComponent<Text>().text = PlayerPrefs.GetInt("COINS", 0).ToString();
                     Sprite item = Resources.Load("tex/skin/itembg1", typeof(Sprite)) as Sprite;
                     Image bg = currentSkinToggle.transform.Find("bg").GetComponent<Image>();
@@ -158,7 +158,7 @@ public class SkinWin : MonoBehaviour
                         currentSkinToggle.transform.Find("coin").gameObject.SetActive(false);
                     showBtn();
                     //买皮肤
-                    CommenApi.LogEventSpendVirtualCurrency("购买皮肤", Prece[currentSkinToggle.name], "金币");
+                    CommenApi.LogEventSpendVirtualCurrency("购买皮肤", Price[currentSkinToggle.name], "金币");
                     CommenApi.LogEventVirtualCurrency("购买皮肤", 1, "皮肤");
                 }
                 break;
@@ -269,8 +269,8 @@ public class SkinWin : MonoBehaviour
             if (currentSkinToggle != null && currentSkinToggle.transform.parent.name == currentPageIndex.ToString() && PlayerPrefs.GetInt(currentSkinToggle.name, 0) == 0)
             {
                 CoinBuyBtn.gameObject.SetActive(true);
-                CoinBuyBtn.GetComponentInChildren<Text>().text =Prece[currentSkinToggle.name].ToString();
-                if (PlayerPrefs.GetInt("COINS", 0) < Prece[currentSkinToggle.name])
+                CoinBuyBtn.GetComponentInChildren<Text>().text =Price[currentSkinToggle.name].ToString();
+                if (PlayerPrefs.GetInt("COINS", 0) < Price[currentSkinToggle.name])
                 {
                     CoinBuyBtn.GetComponent<Button>().interactable = false;
                 }
