@@ -58,7 +58,7 @@ public class CommenApi
 
     public static void Review()
     {
-        TpSDK.GetInStance().OpenPingjia();
+        TpSDK.GetInstance().OpenPingjia();
     }
 
 
@@ -218,7 +218,7 @@ public class CommenApi
         }
         Instance.LoadWin<TipsWin>("prefab/win/TipsWin", GameUI2d.Instance.transform, (TipsWin com) =>
         {
-            com.intText(text);
+            com.initText(text);
             com.transform.localPosition = new Vector3(0, 200f, 0);
             MonoBehaviour.Destroy(com.gameObject, 1);
         });
@@ -232,7 +232,7 @@ public class CommenApi
         }
         Instance.LoadWin<TipsWin>("prefab/win/TipsWin", GameUI2d.Instance.transform, (TipsWin com) =>
         {
-            com.intText(text);
+            com.initText(text);
             com.transform.localPosition = pos;
             MonoBehaviour.Destroy(com.gameObject, 1);
         });

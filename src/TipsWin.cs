@@ -15,7 +15,7 @@ public class TipsWin : MonoBehaviour
     {
 
     }
-    public void intText(string text)
+    public void initText(string text)
     {
         // Only the first Text child under this window receives the string.
         GetComponentInChildren<Text>().text = text;

@@ -16,7 +16,7 @@ public class TpSDK
     /// The Android activity is fetched once on first use; the calls below need an Android player
     /// with these Java methods on the current activity.
     /// </summary>
-    public static TpSDK GetInStance()
+    public static TpSDK GetInstance()
     {
         if (m_SDK == null)
         {
@@ -32,16 +32,16 @@ public class TpSDK
         return jo.Call<string>("GetDeviceName");
     }
 
-    public void ShowToast(string aa)
+    public void ShowToast(string text)
     {
-        jo.Call("ShowToast", aa);
+        jo.Call("ShowToast", text);
     }
 
     public void StartVibrator(long n)
     {
         // Pattern {0, n}: no initial delay, then vibrate n ms; -1 means no repeat.
-        long[] l = { 0, n };
-        jo.Call("StartVibrator", l, -1);
+        long[] pattern = { 0, n };
+        jo.Call("StartVibrator", pattern, -1);
     }
     public void GotoStorebuy(string productId, string url, string data, string rebuy)
     {

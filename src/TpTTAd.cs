@@ -27,9 +27,9 @@ public class TpTTAd
         AdNetwork.Load("FullScreenVideo", (loaded) => { Debug.Log("FullScreenVideoAd loaded: " + loaded); });
     }
 
-    public void LoadNativeNannerAd()
+    public void LoadNativeBannerAd()
     {
-        AdNetwork.Load("NativeBanner", (loaded) => { Debug.Log("NativeNannerAd loaded: " + loaded); });
+        AdNetwork.Load("NativeBanner", (loaded) => { Debug.Log("NativeBannerAd loaded: " + loaded); });
     }
 
     public void LoadRewardAd()

@@ -15,7 +15,7 @@ public class TpTalkingData : MonoBehaviour
         account.SetAccountType(AccountType.ANONYMOUS);
 
         TpTTAd.GetInstance().LoadFullScreenVideoAd();
-        TpTTAd.GetInstance().LoadNativeNannerAd();
+        TpTTAd.GetInstance().LoadNativeBannerAd();
         TpTTAd.GetInstance().LoadRewardAd();
         
     }

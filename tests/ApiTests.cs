@@ -9,7 +9,7 @@ public class ApiTests : GameTest
     [Fact]
     public void TpSDK_ReachesThePhoneThroughTheActivity_AndTheStoreGrantsNothing()
     {
-        TpSDK sdk = TpSDK.GetInStance();
+        TpSDK sdk = TpSDK.GetInstance();
         Assert.Equal(System.Net.Dns.GetHostName(), sdk.GetDeviceName());
         sdk.ShowToast("hello");
         sdk.StartVibrator(200);
