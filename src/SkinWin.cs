@@ -222,23 +222,23 @@ public class SkinWin : MonoBehaviour
             GameObject pgo = Resources.Load<GameObject>("prefab/player/" + toggle.name);
             if (pgo != null)
             {
-                GameObject game = GameObject.Instantiate(pgo, transform.Find("UI"));
-                game.transform.localPosition = new Vector3(0, 515, -200);
-                game.transform.localEulerAngles = new Vector3(0, 180, 0);
-                game.transform.localScale = new Vector3(200, 200, 200);
-                game.name = "player";
-                CommenApi.SetLayer(game.transform, gameObject.layer);
+                GameObject player = GameObject.Instantiate(pgo, transform.Find("UI"));
+                player.transform.localPosition = new Vector3(0, 515, -200);
+                player.transform.localEulerAngles = new Vector3(0, 180, 0);
+                player.transform.localScale = new Vector3(200, 200, 200);
+                player.name = "player";
+                CommenApi.SetLayer(player.transform, gameObject.layer);
                 // Same rule as the icons: locked skins off page "0" render with the black shader.
                 if (PlayerPrefs.GetInt(toggle.name, 0) == 0 && (toggle.transform.parent.name) != "0")
                 {
-                    Renderer renderer = game.GetComponentInChildren<Renderer>();
+                    Renderer renderer = player.GetComponentInChildren<Renderer>();
                     if (blackShader == null)
                         blackShader = Resources.Load<Shader>("shaders/Mobile-VertexLitExBlack");
                     if (blackMaterial == null)
                         blackMaterial = new Material(blackShader);
                     renderer.material = blackMaterial;
                 }
-                Animation anim = game.GetComponent<Animation>();
+                Animation anim = player.GetComponent<Animation>();
                 // Random.Range with ints excludes the upper bound, giving dance clips tiaowu1 to
                 // tiaowu5.
                 int danceIndex = Random.Range(1, 6);

@@ -61,10 +61,10 @@ public class SuccessWin : MonoBehaviour
             GameObject effect = Resources.Load<GameObject>("prefab/effect/openGift");
             if (effect)
             {
-                GameObject game = GameObject.Instantiate(effect, transform.Find("Reward"));
-                game.transform.localPosition = new Vector3(0, 0, -200);
-                game.transform.localEulerAngles = Vector3.zero;
-                CommenApi.SetLayer(game.transform, gameObject.layer);
+                GameObject effectObj = GameObject.Instantiate(effect, transform.Find("Reward"));
+                effectObj.transform.localPosition = new Vector3(0, 0, -200);
+                effectObj.transform.localEulerAngles = Vector3.zero;
+                CommenApi.SetLayer(effectObj.transform, gameObject.layer);
             }
         }
         var graphic = transform.GetComponentInChildren<SkeletonGraphic>(true);
