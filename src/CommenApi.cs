@@ -46,7 +46,7 @@ public class CommenApi
             winPrefab = Resources.Load<GameObject>(path);
             winDic[path] = winPrefab;
         }
-        GameObject go = GameObject.Instantiate(winPrefab, parent) as GameObject;
+        GameObject go = GameObject.Instantiate(winPrefab, parent);
         T com = go.AddComponent<T>();
         go.transform.localScale = Vector3.one * 0.8f;
         go.transform.DOScale(1, 0.2f);

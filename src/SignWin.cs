@@ -274,11 +274,10 @@ public class SignWin : MonoBehaviour
 
         transform.Find("UI/TabWin/Tab1/SignBtn").gameObject.SetActive(false);
         transform.Find("UI/TabWin/Tab1/SignX2Btn").gameObject.SetActive(false);
-        Transform _item = transform.Find("UI/TabWin/Tab1/items/" + day);
         Transform _coinImage = transform.Find("Coins/CoinImage");
         // The animation gets the amount and the on-screen balance text. UpdateCoins then persists
         // the coins.
-        CommenApi.GetCoinsEffect(_item,_coinImage,coin,transform.Find("Coins/coinsText").GetComponent<Text>());
+        CommenApi.GetCoinsEffect(item,_coinImage,coin,transform.Find("Coins/coinsText").GetComponent<Text>());
         CommenApi.UpdateCoins(coin);
         CommenApi.LogEventVirtualCurrency("签到金币",coin,"金币");
 

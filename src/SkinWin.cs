@@ -188,22 +188,20 @@ public class SkinWin : MonoBehaviour
     {
         if (toggle.transform.parent.name == "TabBtn")
         {
+            Text toggleText = toggle.transform.GetComponentInChildren<Text>();
+            if (isOn)
             {
-                Text toggleText = toggle.transform.GetComponentInChildren<Text>();
-                if (isOn)
-                {
-                    toggleText.color = new Color(1f, 1f, 1f);
-                    toggleText.fontSize = 36;
-                    if (scrollPage != null)
-                        scrollPage.SetCurIndex(int.Parse(toggle.name));
-                }
-                else
-                {
-                    toggleText.color = new Color(156f / 255, 63f / 255, 63f / 255);
-                    toggleText.fontSize = 30;
-                }
-                return;
+                toggleText.color = new Color(1f, 1f, 1f);
+                toggleText.fontSize = 36;
+                if (scrollPage != null)
+                    scrollPage.SetCurIndex(int.Parse(toggle.name));
             }
+            else
+            {
+                toggleText.color = new Color(156f / 255, 63f / 255, 63f / 255);
+                toggleText.fontSize = 30;
+            }
+            return;
         }
         if (isOn)
         {
@@ -229,7 +227,7 @@ public class SkinWin : MonoBehaviour
                 player.name = "player";
                 CommenApi.SetLayer(player.transform, gameObject.layer);
                 // Same rule as the icons: locked skins off page "0" render with the black shader.
-                if (PlayerPrefs.GetInt(toggle.name, 0) == 0 && (toggle.transform.parent.name) != "0")
+                if (PlayerPrefs.GetInt(toggle.name, 0) == 0 && toggle.transform.parent.name != "0")
                 {
                     Renderer renderer = player.GetComponentInChildren<Renderer>();
                     if (blackShader == null)
